@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ValueComponent : MonoBehaviour
+{
+    [SerializeField] private int value;
+    public int Value => value;
+}
