@@ -311,7 +311,7 @@ public class PhoneManager : MonoBehaviour
 
         if (isPhoneUiActive)
         {
-            InputManager.Instance.ToggleInputMap(InputMap.UI);
+            InputManager.Instance.ToggleInputMap((int)InputMapType.UI);
             closePhoneTip.SetActive(true);
             OnPhoneOpenEvent?.Invoke();
             phoneAlertNotificationPanel.gameObject.SetActive(false);
@@ -337,7 +337,7 @@ public class PhoneManager : MonoBehaviour
             HideHint();
 
             closePhoneTip.SetActive(false);
-            InputManager.Instance.ToggleInputMap(InputMap.Player);
+            InputManager.Instance.ToggleInputMap((int)InputMapType.Gameplay);
             OnPhoneCloseEvent?.Invoke();
             //animation
             phoneUICanvasGroup.alpha = 1;
