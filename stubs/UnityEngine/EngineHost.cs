@@ -168,7 +168,7 @@ namespace UnityEngine
         /// <summary>Sends the enable or disable messages down a hierarchy whose active state changed.</summary>
         private static void Activate(GameObject go, bool active)
         {
-            if (!go.activeSelf || go.destroyed) return;
+            if (!go.activeSelf || go.destroyed || go.isAsset) return;
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
             {
                 if (active) Wake(b);
@@ -331,7 +331,7 @@ namespace UnityEngine
             private static bool IsSerializableClass(Type type)
             {
                 return type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
-                    && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null;
+                    && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null;
             }
 
             /// <summary>Gives every null serializable field (lists, arrays, strings, UnityEvents, [Serializable]
@@ -366,7 +366,13 @@ namespace UnityEngine
 
             private static object CopyValue(object value, Dictionary<object, object> map)
             {
-                if (value == null || value is string || value.GetType().IsValueType || value is Delegate) return value;
+                if (value == null || value is string || value.GetType().IsValueType) return value;
+                if (value is Delegate call)
+                {
+                    // a listener set on the original's own parts calls the clone's matching part
+                    return call.Target != null && map.TryGetValue(call.Target, out object target)
+                        ? Delegate.CreateDelegate(call.GetType(), target, call.Method) : call;
+                }
                 if (value is Object unityObject) return map.TryGetValue(unityObject, out object mapped) ? mapped : unityObject;
                 if (value is Array array)
                 {

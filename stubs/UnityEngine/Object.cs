@@ -259,8 +259,8 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken;
-        internal bool started;
+        [NonSerialized] internal bool awoken;
+        [NonSerialized] internal bool started;
         internal readonly List<EngineHost.PendingInvoke> invokes = new List<EngineHost.PendingInvoke>();
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 

@@ -1,0 +1,6 @@
+public enum TestDeviceType
+{
+    None,
+    Pc,
+    Mobile
+}

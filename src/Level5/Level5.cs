@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class Level5 : Level
+{
+    #region INTERACTIONS
+
+    [SerializeField] private InteractionReceiver reportInteraction;
+
+    [SerializeField] private InteractionReceiver meetingInteraction;
+
+    #endregion
+
+    public override void SetUp()
+    {
+        // The meeting only opens once the report has been built
+        ToggleMeetingInteraction(false);
+    }
+
+    public override void OnLevelStart()
+    {
+        reportInteraction.Activate();
+    }
+
+    public override void OnLevelCompleted()
+    {
+        reportInteraction.Disable();
+
+        ToggleMeetingInteraction(false);
+    }
+
+    public void ToggleMeetingInteraction(bool value)
+    {
+        if (value)
+        {
+            meetingInteraction.Activate();
+        }
+        else
+        {
+            meetingInteraction.Disable();
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum LogEntryDisplayType
+{
+  Entry,
+  Header
+}

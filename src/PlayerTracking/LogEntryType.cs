@@ -1,0 +1,6 @@
+public enum LogEntryType
+{
+  Correct,
+  Wrong,
+  Neutral
+}

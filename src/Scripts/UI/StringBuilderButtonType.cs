@@ -1,0 +1,9 @@
+//The parts a search string is built from
+public enum StringBuilderButtonType
+{
+    None,
+    SearchTerm,
+    And,
+    Or,
+    Not
+}

@@ -1,0 +1,124 @@
+// Stand-in for UnityEngine.Localization.Settings (LocalizationSettings, the string database, the locales
+// and the initialization operation): only what the game calls. The English tables come from the shipped
+// Localization/StringTables.tsv (Table<TAB>Key<TAB>Text), read once on first use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.Localization.Tables;
+
+namespace UnityEngine.Localization.Settings
+{
+    public static class LocalizationSettings
+    {
+        private static Locale selectedLocale;
+        private static LocalizationInitializationOperation initialization;
+
+        static LocalizationSettings()
+        {
+            // A fresh scene from the host starts localization's initialization over; locales and texts stay.
+            EngineHost.AfterUpdate += dt =>
+            {
+                if (dt < 0f) initialization = null;
+            };
+        }
+
+        public static LocalizedStringDatabase StringDatabase { get; } = new LocalizedStringDatabase();
+
+        public static LocalesProvider AvailableLocales { get; } = new LocalesProvider();
+
+        /// <summary>The locale texts come from; the first available one (English) until one is chosen.</summary>
+        public static Locale SelectedLocale
+        {
+            get { return selectedLocale ?? (AvailableLocales.Locales.Count > 0 ? AvailableLocales.Locales[0] : null); }
+            set { selectedLocale = value; }
+        }
+
+        /// <summary>Localization's start-up: begun on first request, done from the next frame on.</summary>
+        public static LocalizationInitializationOperation InitializationOperation
+        {
+            get { return initialization ??= new LocalizationInitializationOperation(); }
+        }
+    }
+
+    /// <summary>What a coroutine can yield on until localization is ready.</summary>
+    public sealed class LocalizationInitializationOperation : CustomYieldInstruction
+    {
+        private readonly int startFrame = Time.frameCount;
+
+        public bool IsDone { get { return Time.frameCount > startFrame; } }
+
+        public override bool keepWaiting { get { return !IsDone; } }
+    }
+
+    /// <summary>The locales the game can switch to.</summary>
+    public class LocalesProvider
+    {
+        public List<Locale> Locales { get; } = new List<Locale> { Locale.CreateLocale("en") };
+    }
+
+    /// <summary>Every string table, by locale code and table name.</summary>
+    public class LocalizedStringDatabase
+    {
+        private const string DataFile = "Localization/StringTables.tsv";
+        private readonly Dictionary<(string, string), StringTable> tables = new Dictionary<(string, string), StringTable>();
+        private bool loaded;
+
+        /// <summary>The text of the entry in the selected locale, or a "No translation found" note.</summary>
+        public string GetLocalizedString(TableReference tableReference, TableEntryReference tableEntryReference)
+        {
+            Load();
+            Locale locale = LocalizationSettings.SelectedLocale;
+            tables.TryGetValue((CodeOf(locale), tableReference.TableCollectionName), out StringTable table);
+            StringTableEntry entry = table?.GetEntry(tableEntryReference.Key);
+            if (entry == null)
+            {
+                return $"No translation found for '{tableEntryReference.Key}' in {tableReference.TableCollectionName}";
+            }
+            return entry.LocalizedValue;
+        }
+
+        /// <summary>The named table of the locale; a table the data lacks starts empty, so texts can be added.</summary>
+        internal StringTable GetTable(TableReference tableReference, Locale locale)
+        {
+            Load();
+            string name = tableReference.TableCollectionName;
+            var id = (CodeOf(locale), name);
+            if (!tables.TryGetValue(id, out StringTable table))
+            {
+                table = new StringTable { TableCollectionName = name, name = $"{name}_{id.Item1}" };
+                tables[id] = table;
+            }
+            return table;
+        }
+
+        private static string CodeOf(Locale locale)
+        {
+            return locale == null ? "" : locale.Identifier.Code;
+        }
+
+        private void Load()
+        {
+            if (loaded) return;
+            loaded = true;
+            string path = Path.Combine(AppContext.BaseDirectory, DataFile);
+            if (!File.Exists(path))
+            {
+                Debug.LogError("Localization data not found: " + path);
+                return;
+            }
+            var english = Locale.CreateLocale("en");
+            bool header = true;
+            foreach (string line in File.ReadAllLines(path))
+            {
+                if (header)
+                {
+                    header = false;
+                    continue;
+                }
+                string[] parts = line.Split('\t', 3);
+                if (parts.Length < 3) continue;
+                GetTable(parts[0], english).AddEntry(parts[1], parts[2]);
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for the UI-side types of UnityEngine (Canvas, CanvasGroup, Sprite, RectTransformUtility):
+// only what the game calls. Values are stored and read back; nothing is drawn.
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour
+    {
+    }
+
+    /// <summary>Fades and gates a UI subtree: alpha, interactable (Selectable.IsInteractable reads it), blocksRaycasts.</summary>
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private bool m_BlocksRaycasts = true;
+
+        public float alpha
+        {
+            get { return m_Alpha; }
+            set { m_Alpha = value; }
+        }
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        public bool blocksRaycasts
+        {
+            get { return m_BlocksRaycasts; }
+            set { m_BlocksRaycasts = value; }
+        }
+    }
+
+    /// <summary>An image asset; the host makes blank ones with new Sprite { name = ... }.</summary>
+    public sealed class Sprite : Object
+    {
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>The screen point in the rect's local space: plainly the point minus the rect's position.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 origin = rect.position;
+            localPoint = new Vector2(screenPoint.x - origin.x, screenPoint.y - origin.y);
+            return true;
+        }
+    }
+}

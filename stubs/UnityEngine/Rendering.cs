@@ -1,0 +1,93 @@
+// Stand-in for UnityEngine's rendering side (Renderer, MeshRenderer, Material, Camera, GUI): only what the
+// game calls. Nothing is drawn; renderers and materials keep what they were told so a run can read it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        private readonly HashSet<string> keywords = new HashSet<string>();
+
+        /// Host: a blank material (Unity makes them from a shader; here the host makes them plainly).
+        public Material()
+        {
+            name = "Material";
+        }
+
+        public Color color { get; set; } = Color.white;
+
+        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+
+        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+
+        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+    }
+
+    public class Renderer : Component
+    {
+        private bool enabledValue = true;
+        private Material materialValue;
+
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set { enabledValue = value; }
+        }
+
+        /// <summary>The renderer's material; one that was never given one has a blank material of its own.</summary>
+        public Material material
+        {
+            get { return materialValue ??= new Material { name = "Default-Material" }; }
+            set { materialValue = value; }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    /// <summary>A perspective camera looking along its transform's forward.</summary>
+    public class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+
+        /// Host: the screen size in pixels (settable here; Unity's are read-only).
+        public int pixelWidth { get; set; } = 1920;
+
+        /// Host: see pixelWidth.
+        public int pixelHeight { get; set; } = 1080;
+
+        /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get { return EngineHost.FindAll<Camera>().FirstOrDefault(c => !c.destroyed && c.isActiveAndEnabled && c.CompareTag("MainCamera")); }
+        }
+
+        /// <summary>Screen pixels (x, y) at z units in front of the camera, to a world point.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float halfHeight = position.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float halfWidth = halfHeight * pixelWidth / Math.Max(1, pixelHeight);
+            var local = new Vector3(
+                (position.x / Math.Max(1, pixelWidth) * 2f - 1f) * halfWidth,
+                (position.y / Math.Max(1, pixelHeight) * 2f - 1f) * halfHeight,
+                position.z);
+            return transform.position + transform.rotation * local;
+        }
+    }
+
+    public static class GUI
+    {
+        /// Host: the text of the last TextArea drawn.
+        public static string LastTextArea { get; private set; }
+
+        /// <summary>Nothing is drawn; the text comes back unchanged, as when the player does not type.</summary>
+        public static string TextArea(Rect position, string text)
+        {
+            LastTextArea = text;
+            return text;
+        }
+    }
+}
