@@ -36,21 +36,54 @@ namespace EbpGame.Example
             }
 
             KeyPad keyPad = Scene.Add<KeyPad>("KeyPad", level);
+            var keys = Enumerable.Range(0, 10).Select(i => Scene.Add<ClickableObject>("Key " + i, keyPad).Set("startActive", true)).ToArray();
+            for (int i = 0; i < keys.Length; i++)
+            {
+                int digit = i;
+                keys[i].OnClickedEvent.AddListener(key => keyPad.EnterNumber(digit));
+            }
+            InspectInteraction keypadView = Inspection("Keypad", "Use the keypad", level);
+            keypadView.GetComponent<Collider>().enabled = false;
             keyPad.Set("correctCode", KeypadCode)
-                .Set("keypadButtons", Enumerable.Range(0, 10).Select(i => new GameObject("Key " + i).transform).ToArray())
+                .Set("keypadButtons", keys.Select(k => k.transform).ToArray())
+                .Set("inspectInteraction", keypadView)
                 .Set("keyPressAudio", new[] { new AudioClip { name = "Beep" } });
             keyPad.Get<UnityEngine.Events.UnityEvent>("OnCodeEnteredEvent").AddListener(level.CodeEntered);
             Scene.Fill(keyPad);
+            keyPad.Get<GameObject>("greenLight").SetActive(false);
+            keyPad.Get<GameObject>("redLight").SetActive(false);
+
+            var answers = Enumerable.Range(0, 3).Select(i => Scene.Add<TextMeshProUGUI>("Answer " + i, level)).ToArray();
+            for (int i = 0; i < answers.Length; i++)
+            {
+                int index = i;
+                answers[i].gameObject.AddComponent<Button>().onClick.AddListener(() => level.OnFolderAnswerClicked(index));
+            }
 
             level.Set("folderData", data)
                 .Set("pcFolders", folders)
-                .Set("folderAnswers", Enumerable.Range(0, 3).Select(i => Scene.Add<TextMeshProUGUI>("Answer " + i, level)).ToArray())
+                .Set("folderAnswers", answers)
+                .Set("pcInspectionTrigger", Inspection("PC", "Use the PC", level))
+                .Set("keyPadCollider", keypadView.GetComponent<Collider>())
                 .Set("codeValues", data.Select((d, i) => Scene.Add<TextMeshProUGUI>("Code digit " + i, level)).ToArray())
                 .Set("levelIntro", Scene.Dialog("Nora", "Welcome to the ward.", "Find the code to the steel door."))
                 .Set("pcPuzzleIntroDialog", Scene.Dialog("Nora", "Look through the folders on the PC."));
             Scene.Fill(level);
+            foreach (string hidden in new[] { "pcPuzzlePanel", "selectedFolderView", "feedbackPanel", "codeDisplayPanel", "elevatorTrigger" })
+            {
+                level.Get<GameObject>(hidden).SetActive(false);
+            }
             level.Get<InspectInteraction>("pcInspectionTrigger").OnInspectEvent.AddListener(level.InspectPc);
             return level;
+        }
+
+        /// <summary>An inspectable object of the room with the text its interaction panel shows.</summary>
+        private static InspectInteraction Inspection(string name, string text, Component parent)
+        {
+            var view = Scene.Add<InspectInteraction>(name, parent);
+            view.Set("localizedPrimaryText", Scene.Text("Level1", "Interact_" + name, text)).Set("canManualExit", true)
+                .Set("localizedLogEntryText", Scene.Text("TrackLog", "TL_Used" + name, "Used the " + name));
+            return Scene.Fill(view);
         }
 
         private static PcFolderData Folder(string name, bool isCorrect, char code)

@@ -32,11 +32,16 @@ namespace EbpGame.Example
     {
         private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+        private static Dictionary<FieldInfo, object> gameDataAtLaunch;
+
         /// <summary>A fresh scene: every object gone, the game's static data as at launch.</summary>
         public static void New()
         {
             EngineHost.NewScene();
-            typeof(GameData).TypeInitializer.Invoke(null, null);
+            // .NET runs a type initializer once only (invoking it again does nothing): GameData's first values
+            // are kept from the first scene on and put back, lists given anew
+            gameDataAtLaunch ??= typeof(GameData).GetFields(BindingFlags.Static | BindingFlags.Public).ToDictionary(f => f, f => f.GetValue(null));
+            foreach (var (f, value) in gameDataAtLaunch) f.SetValue(null, value is System.Collections.IList ? Activator.CreateInstance(value.GetType()) : value);
         }
 
         #region Serialized fields
@@ -209,6 +214,7 @@ namespace EbpGame.Example
             m.Controller = Add<PlayerController>("PlayerController", m.Player);
             m.Detector = Add<PlayerInteractionDetector>("InteractionDetector", m.Controller);
             m.Detector.GetComponent<Collider>().isTrigger = true;
+            m.Controller.tag = m.Detector.tag = "Player"; // the player's colliders, as Player-tag zones and doors see them
             Fill(m.Detector);
             var meshes = new[] { Add<Animator>("Nurse mesh", m.Controller).gameObject, Add<Animator>("Doctor mesh", m.Controller).gameObject };
             m.Player.Set("moveSpeed", 4f).Set("canJump", true).Set("jumpForce", 1.5f).Set("gravityMultiplier", 1f)

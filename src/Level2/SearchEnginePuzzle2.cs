@@ -103,8 +103,8 @@ public class SearchEnginePuzzle2 : Puzzle
         else
         {
             feedback = incorrectFeedback.GetLocalizedString();
-            container.ProvideFeedback(feedback);
             ResetPuzzle();
+            container.ProvideFeedback(feedback);
         }
     }
 

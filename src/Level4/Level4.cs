@@ -172,6 +172,6 @@ public class Level4 : Level
 
     public override void SetUp()
     {
-        // nothing needed
+        keyTableTrigger.OnInspectEvent.AddListener(StartKeyPuzzle);
     }
 }

@@ -4,8 +4,6 @@ public class Level5 : Level
 {
     #region INTERACTIONS
 
-    [SerializeField] private InteractionReceiver reportInteraction;
-
     [SerializeField] private InteractionReceiver meetingInteraction;
 
     #endregion
@@ -18,14 +16,10 @@ public class Level5 : Level
 
     public override void OnLevelStart()
     {
-        reportInteraction.Activate();
     }
 
     public override void OnLevelCompleted()
     {
-        reportInteraction.Disable();
-
-        ToggleMeetingInteraction(false);
     }
 
     public void ToggleMeetingInteraction(bool value)

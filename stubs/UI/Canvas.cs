@@ -2,6 +2,7 @@
 // only what the game calls. Values are stored and read back; nothing is drawn.
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
     }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop: the host's part only. It keeps the scene's objects, runs the engine
-// messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), Invoke calls, coroutines and
+// messages (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), Invoke calls, coroutines and
 // tweens on game time, clones objects for Instantiate and destroys them. Start (example/) and the tests
 // drive it: NewScene() for a fresh scene, Step()/Run() to let frames pass.
 using System;
@@ -47,6 +47,7 @@ namespace UnityEngine
             Time.ResetClock();
             LoadedScene = null;
             QuitRequested = false;
+            Platform = RuntimePlatform.LinuxPlayer;
             loading = true;
         }
 
@@ -106,6 +107,10 @@ namespace UnityEngine
             foreach (MonoBehaviour b in LiveBehaviours())
             {
                 if (b.started && b.isActiveAndEnabled && !b.destroyed) CallMessage(b, "LateUpdate", null);
+            }
+            foreach (MonoBehaviour b in LiveBehaviours())
+            {
+                if (b.started && b.isActiveAndEnabled && !b.destroyed) CallMessage(b, "OnGUI", null);
             }
             inFrame = false;
             foreach (Object o in toDestroy.ToList()) DestroyNow(o);

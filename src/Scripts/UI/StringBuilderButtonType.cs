@@ -4,6 +4,5 @@ public enum StringBuilderButtonType
     None,
     SearchTerm,
     And,
-    Or,
-    Not
+    Or
 }

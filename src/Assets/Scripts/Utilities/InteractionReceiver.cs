@@ -111,7 +111,7 @@ public abstract class InteractionReceiver : MonoBehaviour
     public virtual void Focus()
     {
         // invokes text showing in UI Interactionpanel
-        PlayerInteractionDetector.Instance.ShowInteractionPanel(localizedPrimaryText.GetLocalizedString(), canUse);
+        PlayerInteractionDetector.Instance.ShowInteractionPanel(canUse ? localizedPrimaryText.GetLocalizedString() : primaryText, canUse);
     }
 
     /// <summary>

@@ -188,9 +188,9 @@ public class Level1 : Level
             PlayerTrackingLog.Instance.AddToPlayerLog(
                    LogEntryType.Correct,
                    LocalizationSettings.StringDatabase.GetLocalizedString("TrackLog", "TL_CorrectAnswerToQuestion")
-                   + "(" + currentActiveFolder.PcFolderData.FolderQuestion + ")" 
+                   + "(" + currentActiveFolder.PcFolderData.FolderQuestion.GetLocalizedString() + ")" 
                    + LocalizationSettings.StringDatabase.GetLocalizedString("TrackLog", "TL_SelectedAnswer")
-                   + "(" + currentActiveFolder.PcFolderData.FolderAnswers[index].Answer + ")",
+                   + "(" + currentActiveFolder.PcFolderData.FolderAnswers[index].Answer.GetLocalizedString() + ")",
                    LogEntryDisplayType.Entry);
 
             if (codeCount >= 5)
@@ -211,9 +211,9 @@ public class Level1 : Level
             PlayerTrackingLog.Instance.AddToPlayerLog(
                    LogEntryType.Wrong,
                    LocalizationSettings.StringDatabase.GetLocalizedString("TrackLog", "TL_WrongAnswerToQuestion") 
-                   + "(" + currentActiveFolder.PcFolderData.FolderQuestion + ")" 
+                   + "(" + currentActiveFolder.PcFolderData.FolderQuestion.GetLocalizedString() + ")" 
                    + LocalizationSettings.StringDatabase.GetLocalizedString("TrackLog", "TL_SelectedAnswer")
-                   + "(" + currentActiveFolder.PcFolderData.FolderAnswers[index].Answer + ")",
+                   + "(" + currentActiveFolder.PcFolderData.FolderAnswers[index].Answer.GetLocalizedString() + ")",
                    LogEntryDisplayType.Entry);
 
             ShowFeedback(LocalizationSettings.StringDatabase.GetLocalizedString("Level1", "Room1_NotCorrectOption"), false);
