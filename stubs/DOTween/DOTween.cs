@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InSine, InOutSine, InExpo, InCirc, InBack, OutBack }
+    public enum Ease { InSine, InOutSine, InExpo, InCirc, InBack, OutBack }
 
     public enum LoopType { Restart, Yoyo }
 

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Localization (LocalizedString, LocalizedStringTable, Locale): only what the
 // game calls. Both references resolve through LocalizationSettings.StringDatabase in the selected locale.
 using System;
-using System.Globalization;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Localization.Tables;
 
@@ -11,99 +10,51 @@ namespace UnityEngine.Localization
     [Serializable]
     public class LocalizedString
     {
-        [SerializeField] private TableReference m_TableReference;
-        [SerializeField] private TableEntryReference m_TableEntryReference;
+        [SerializeField] private string table = "";
+        [SerializeField] private string key = "";
 
         public LocalizedString() { }
 
         public LocalizedString(string table, string key)
         {
-            m_TableReference = table;
-            m_TableEntryReference = key;
-        }
-
-        public TableReference TableReference
-        {
-            get { return m_TableReference; }
-            set { m_TableReference = value; }
-        }
-
-        public TableEntryReference TableEntryReference
-        {
-            get { return m_TableEntryReference; }
-            set { m_TableEntryReference = value; }
+            this.table = table;
+            this.key = key;
         }
 
         /// <summary>True when the table or the entry is not set.</summary>
-        public bool IsEmpty { get { return m_TableReference.IsEmpty || m_TableEntryReference.IsEmpty; } }
+        public bool IsEmpty { get { return string.IsNullOrEmpty(table) || string.IsNullOrEmpty(key); } }
 
         /// <summary>The text in the selected locale; "" when nothing is referenced.</summary>
         public string GetLocalizedString()
         {
-            if (IsEmpty) return "";
-            return LocalizationSettings.StringDatabase.GetLocalizedString(m_TableReference, m_TableEntryReference);
+            return IsEmpty ? "" : LocalizationSettings.StringDatabase.GetLocalizedString(table, key);
         }
 
-        public override string ToString() { return $"{m_TableReference}/{m_TableEntryReference}"; }
+        public override string ToString() { return table + "/" + key; }
     }
 
     /// <summary>A reference to a whole string table.</summary>
     [Serializable]
     public class LocalizedStringTable
     {
-        [SerializeField] private TableReference m_TableReference;
+        [SerializeField] private string table = "";
 
         public LocalizedStringTable() { }
 
-        public LocalizedStringTable(string table) { m_TableReference = table; }
-
-        public TableReference TableReference
-        {
-            get { return m_TableReference; }
-            set { m_TableReference = value; }
-        }
+        public LocalizedStringTable(string table) { this.table = table; }
 
         /// <summary>The table in the selected locale (empty if the data has none yet); null when no table is referenced.</summary>
         public StringTable GetTable()
         {
-            if (m_TableReference.IsEmpty) return null;
-            return LocalizationSettings.StringDatabase.GetTable(m_TableReference, LocalizationSettings.SelectedLocale);
+            return string.IsNullOrEmpty(table) ? null : LocalizationSettings.StringDatabase.GetTable(table, LocalizationSettings.SelectedLocale);
         }
     }
 
-    /// <summary>A locale's code, such as "en".</summary>
-    public struct LocaleIdentifier
-    {
-        public LocaleIdentifier(string code) { Code = code; }
-
-        public string Code { get; }
-
-        public override string ToString() { return Code; }
-    }
-
-    /// <summary>A language the game's texts can be shown in.</summary>
+    /// <summary>A language the game's texts can be shown in, by its code ("en").</summary>
     public class Locale : ScriptableObject
     {
-        public LocaleIdentifier Identifier { get; private set; }
+        internal string Code;
 
-        public string LocaleName
-        {
-            get { return name; }
-            set { name = value; }
-        }
-
-        /// <summary>A locale for the code, named like "English (en)".</summary>
-        public static Locale CreateLocale(string code)
-        {
-            string language = code;
-            try
-            {
-                language = CultureInfo.GetCultureInfo(code).EnglishName;
-            }
-            catch (CultureNotFoundException)
-            {
-            }
-            return new Locale { Identifier = new LocaleIdentifier(code), LocaleName = $"{language} ({code})" };
-        }
+        public static Locale CreateLocale(string code) { return new Locale { Code = code, name = code }; }
     }
 }

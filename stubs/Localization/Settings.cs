@@ -68,32 +68,26 @@ namespace UnityEngine.Localization.Settings
         {
             Load();
             Locale locale = LocalizationSettings.SelectedLocale;
-            tables.TryGetValue((CodeOf(locale), tableReference.TableCollectionName), out StringTable table);
+            tables.TryGetValue((CodeOf(locale), tableReference.Name), out StringTable table);
             StringTableEntry entry = table?.GetEntry(tableEntryReference.Key);
-            if (entry == null)
-            {
-                return $"No translation found for '{tableEntryReference.Key}' in {tableReference.TableCollectionName}";
-            }
-            return entry.LocalizedValue;
+            return entry?.LocalizedValue ?? $"No translation found for '{tableEntryReference.Key}' in {tableReference.Name}";
         }
 
         /// <summary>The named table of the locale; a table the data lacks starts empty, so texts can be added.</summary>
         internal StringTable GetTable(TableReference tableReference, Locale locale)
         {
             Load();
-            string name = tableReference.TableCollectionName;
-            var id = (CodeOf(locale), name);
+            var id = (CodeOf(locale), tableReference.Name);
             if (!tables.TryGetValue(id, out StringTable table))
             {
-                table = new StringTable { TableCollectionName = name, name = $"{name}_{id.Item1}" };
-                tables[id] = table;
+                table = tables[id] = new StringTable { name = $"{id.Item2}_{id.Item1}" };
             }
             return table;
         }
 
         private static string CodeOf(Locale locale)
         {
-            return locale == null ? "" : locale.Identifier.Code;
+            return locale == null ? "" : locale.Code;
         }
 
         private void Load()

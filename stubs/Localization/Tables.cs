@@ -4,51 +4,25 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Localization.Tables
 {
-    /// <summary>Names a string table (its collection name); a string converts to it.</summary>
+    /// <summary>Names a string table; a string converts to it.</summary>
     public struct TableReference
     {
-        private string m_TableCollectionName;
+        internal string Name;
 
-        public string TableCollectionName { get { return m_TableCollectionName ?? ""; } }
-
-        internal bool IsEmpty { get { return string.IsNullOrEmpty(m_TableCollectionName); } }
-
-        public static implicit operator TableReference(string tableCollectionName)
-        {
-            return new TableReference { m_TableCollectionName = tableCollectionName };
-        }
-
-        public override string ToString() { return TableCollectionName; }
+        public static implicit operator TableReference(string name) { return new TableReference { Name = name }; }
     }
 
     /// <summary>Names an entry of a table by its key; a string converts to it.</summary>
     public struct TableEntryReference
     {
-        private string m_Key;
+        internal string Key;
 
-        public string Key { get { return m_Key ?? ""; } }
-
-        internal bool IsEmpty { get { return string.IsNullOrEmpty(m_Key); } }
-
-        public static implicit operator TableEntryReference(string key)
-        {
-            return new TableEntryReference { m_Key = key };
-        }
-
-        public override string ToString() { return Key; }
+        public static implicit operator TableEntryReference(string key) { return new TableEntryReference { Key = key }; }
     }
 
     /// <summary>One keyed text of a string table.</summary>
     public class StringTableEntry
     {
-        internal StringTableEntry(string key, string value)
-        {
-            Key = key;
-            LocalizedValue = value;
-        }
-
-        internal string Key { get; }
-
         public string LocalizedValue { get; internal set; }
     }
 
@@ -56,8 +30,6 @@ namespace UnityEngine.Localization.Tables
     public class StringTable : ScriptableObject
     {
         [System.NonSerialized] private readonly Dictionary<string, StringTableEntry> entries = new Dictionary<string, StringTableEntry>();
-
-        internal string TableCollectionName { get; set; }
 
         /// <summary>The entry with this key, or null when the table has none.</summary>
         public StringTableEntry GetEntry(string key)
@@ -68,16 +40,8 @@ namespace UnityEngine.Localization.Tables
         /// <summary>Adds the entry, or gives an existing one with this key the new text.</summary>
         public StringTableEntry AddEntry(string key, string localized)
         {
-            StringTableEntry entry = GetEntry(key);
-            if (entry == null)
-            {
-                entry = new StringTableEntry(key, localized);
-                entries[key] = entry;
-            }
-            else
-            {
-                entry.LocalizedValue = localized;
-            }
+            StringTableEntry entry = GetEntry(key) ?? (entries[key] = new StringTableEntry());
+            entry.LocalizedValue = localized;
             return entry;
         }
     }

@@ -10,27 +10,9 @@ namespace UnityEngine
     /// <summary>Fades and gates a UI subtree: alpha, interactable (Selectable.IsInteractable reads it), blocksRaycasts.</summary>
     public sealed class CanvasGroup : Behaviour
     {
-        [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private bool m_BlocksRaycasts = true;
-
-        public float alpha
-        {
-            get { return m_Alpha; }
-            set { m_Alpha = value; }
-        }
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public bool blocksRaycasts
-        {
-            get { return m_BlocksRaycasts; }
-            set { m_BlocksRaycasts = value; }
-        }
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
     }
 
     /// <summary>An image asset; the host makes blank ones with new Sprite { name = ... }.</summary>

@@ -5,7 +5,6 @@ namespace UnityEngine.EventSystems
     /// <summary>The base of the UI components, a MonoBehaviour as in Unity.</summary>
     public class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
     public interface IEventSystemHandler

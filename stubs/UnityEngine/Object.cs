@@ -39,23 +39,9 @@ namespace UnityEngine
 
         public override string ToString() { return name; }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return EngineHost.Clone(original, null, false);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return EngineHost.Clone(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = EngineHost.Clone(original, null, false);
-            Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
         }
 
         public static void Destroy(Object obj)
@@ -63,14 +49,6 @@ namespace UnityEngine
             EngineHost.Destroy(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return EngineHost.FindAll<T>().FirstOrDefault();
-        }
     }
 
     public sealed class GameObject : Object
@@ -157,8 +135,6 @@ namespace UnityEngine
             return component != null;
         }
 
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -168,22 +144,12 @@ namespace UnityEngine
         {
             var found = new List<T>();
             if (!includeInactive && !activeInHierarchy && !isAsset) return found.ToArray();
-            found.AddRange(GetComponents<T>());
+            found.AddRange(components.OfType<T>());
             foreach (Transform child in transform.children.ToList())
             {
                 found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             }
             return found.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default;
         }
 
         /// <summary>Calls the named message on every MonoBehaviour of this object, as the engine does.</summary>
@@ -228,13 +194,9 @@ namespace UnityEngine
 
         public bool TryGetComponent<T>(out T component) { return owner.TryGetComponent(out component); }
 
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
@@ -269,12 +231,6 @@ namespace UnityEngine
             invokes.Add(new EngineHost.PendingInvoke { MethodName = methodName, DueTime = Time.time + time });
         }
 
-        public void CancelInvoke() { invokes.Clear(); }
-
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.MethodName == methodName); }
-
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.MethodName == methodName); }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var coroutine = new Coroutine(routine);
@@ -282,12 +238,6 @@ namespace UnityEngine
             coroutine.Step();
             return coroutine;
         }
-
-        public void StopCoroutine(Coroutine routine) { coroutines.Remove(routine); }
-
-        public void StopAllCoroutines() { coroutines.Clear(); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
