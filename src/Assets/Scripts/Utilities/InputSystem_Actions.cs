@@ -53,18 +53,6 @@ public class InputSystem_Actions
         }
     }
 
-    public class UIActions : ActionMap
-    {
-        public UIActions()
-        {
-            AddAction("Navigate");
-            AddAction("Submit");
-            AddAction("Cancel");
-            AddAction("Point");
-            AddAction("Click");
-        }
-    }
-
     public PlayerActions Player { get; } = new PlayerActions();
-    public UIActions UI { get; } = new UIActions();
+    public ActionMap UI { get; } = new ActionMap();
 }
