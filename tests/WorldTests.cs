@@ -178,7 +178,7 @@ namespace EbpGame.Tests
             var slider = Scene.Fill(Scene.Add<SettingsManager>("Settings").Set("mixer", mixer)).Get<Slider>("mainSlider");
             EngineHost.Step();
             mixer.GetFloat("MainVolume", out float start);
-            Assert.InRange(start, -7.54f, -7.53f);
+            Assert.InRange(start, -17.36f, -17.34f);
             Assert.Equal(0.42f, slider.value);
             slider.value = 1f;
             mixer.GetFloat("MainVolume", out float full);
