@@ -251,53 +251,31 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A running coroutine: each frame it moves its routine on once what it waits for is done.</summary>
-    public sealed class Coroutine : YieldInstruction
+    /// <summary>A running coroutine: each frame it moves its routine on to its next yield.</summary>
+    public sealed class Coroutine
     {
         private readonly Stack<IEnumerator> routines = new Stack<IEnumerator>();
-        private object waitingFor;
 
         internal Coroutine(IEnumerator routine) { routines.Push(routine); }
 
         internal bool IsDone { get { return routines.Count == 0; } }
 
+        /// <summary>Runs the routine to its next yield; a yielded IEnumerator (such as a CustomYieldInstruction)
+        /// runs inside it, one step a frame, until it ends.</summary>
         internal void Step()
         {
             while (routines.Count > 0)
             {
-                if (waitingFor is WaitForSeconds wait && Time.time < wait.EndTime) return;
-                if (waitingFor is CustomYieldInstruction custom && custom.keepWaiting) return;
-                if (waitingFor is Coroutine inner && !inner.IsDone) return;
-                waitingFor = null;
                 IEnumerator top = routines.Peek();
                 if (!top.MoveNext())
                 {
                     routines.Pop();
                     continue;
                 }
-                object current = top.Current;
-                if (current is IEnumerator nested)
-                {
-                    routines.Push(nested);
-                    continue;
-                }
-                if (current is WaitForSeconds seconds) seconds.EndTime = Time.time + seconds.Seconds;
-                waitingFor = current;
-                return;
+                if (!(top.Current is IEnumerator nested)) return;
+                routines.Push(nested);
             }
         }
-    }
-
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float Seconds;
-        internal float EndTime;
-
-        public WaitForSeconds(float seconds) { Seconds = seconds; }
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
