@@ -154,7 +154,7 @@ namespace EbpGame.Example
         private void BuildFolders()
         {
             FolderPuzzle = Scene.Add<SelectFolderPuzzle>("Folder puzzle");
-            Shelf = Trigger<InspectInteraction>("Workshop shelf", true);
+            Shelf = Trigger<InspectInteraction>("Workshop shelf", true).Set("canManualExit", true); // no puzzle leaves it
             int[] drawer = { 2, 0, 1 };
             Folders = drawer.Select(d => Scene.Add<ClickableObject>("Folder " + d, FolderPuzzle)).ToList();
             for (int i = 0; i < 3; i++) Folders[i].gameObject.AddComponent<ValueComponent>().Set("value", drawer[i]);
@@ -350,30 +350,6 @@ namespace EbpGame.Example
             EngineHost.Run(Math.Abs(turn) / Cams.rotationSpeed);
             Stick.SetDirection(Vector2.zero);
             EngineHost.Run(0.5f);
-        }
-
-        /// <summary>Camera 1's puzzle as a player solves it, then its wrap-up and the next dialog.</summary>
-        public void SolveSecurity1()
-        {
-            Aim(0);
-            Click(Measures[0]);
-            Click(Measures[1]);
-            Aim(30);
-            Click(Measures[2]);
-            EngineHost.Run(1.6f);
-            M.Dialog.ContinueDialog();
-        }
-
-        /// <summary>Camera 1's second puzzle: the guard sent to the isolation zone, then the next dialog.</summary>
-        public void SolveSecurity2()
-        {
-            Click(Puzzle2Button);
-            Aim(-30);
-            Click(Move);
-            Aim(-60);
-            Click(Move);
-            EngineHost.Run(3f);
-            M.Dialog.ContinueDialog();
         }
 
         #endregion

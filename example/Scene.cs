@@ -217,6 +217,7 @@ namespace EbpGame.Example
             m.Controller.tag = m.Detector.tag = "Player"; // the player's colliders, as Player-tag zones and doors see them
             Fill(m.Detector);
             var meshes = new[] { Add<Animator>("Nurse mesh", m.Controller).gameObject, Add<Animator>("Doctor mesh", m.Controller).gameObject };
+            meshes[1].SetActive(false); // every mesh but the first starts off; SetUp shows the chosen one
             m.Player.Set("moveSpeed", 4f).Set("canJump", true).Set("jumpForce", 1.5f).Set("gravityMultiplier", 1f)
                 .Set("playerController", m.Controller)
                 .Set("playerControllerTransfrom", m.Controller.transform)

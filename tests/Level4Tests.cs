@@ -142,12 +142,43 @@ namespace EbpGame.Tests
             return s.IndicatorButtons.OrderBy(b => !b.IsCorrect).ToArray();
         }
 
+        /// <summary>Level 4 from the captain through the key, the shelf and the security room to the captain's feedback.</summary>
+        private IndicatorButton[] PlayToTheIndicators()
+        {
+            EngineHost.Step();
+            s.Captain.DoPrimary();
+            s.M.Dialog.ContinueDialog();
+            s.KeyTable.DoPrimary();
+            s.M.Dialog.ContinueDialog();
+            for (int i = 0; i < 3; i++) s.Drag(s.Pieces[i], s.Slots[i].transform.position);
+            EngineHost.Run(1.1f);
+            s.M.Dialog.ContinueDialog();
+            s.Shelf.DoPrimary();
+            Level4Scene.Click(s.Folders[1]);
+            Level4Scene.Click(s.ConfirmFolder);
+            s.M.Dialog.ContinueDialog();
+            Play.Press();
+            s.ControlPanel.DoPrimary();
+            EngineHost.Run(0.5f);
+            s.SolveSecurity1();
+            s.SolveSecurity2();
+            Level4Scene.Click(s.Puzzle3Button);
+            Level4Scene.Click(s.Next);
+            s.Aim(30);
+            Level4Scene.Click(s.Answers[1]);
+            s.Aim(-30);
+            Level4Scene.Click(s.Answers[2]);
+            EngineHost.Run(2.1f);
+            s.M.Dialog.ContinueDialog();
+            return StartIndicators();
+        }
+
         [Fact]
         public void FourRightIndicatorsEndTheLevelAfterTheEndDialogWhileLiveMessagesArrive()
         {
             bool completed = false;
             s.Level.OnLevelCompletedEvent.AddListener(() => completed = true);
-            IndicatorButton[] b = StartIndicators();
+            IndicatorButton[] b = PlayToTheIndicators();
             Assert.Contains("Activate", s.Indicators.Get<Animator>("screenAnimator").Triggers);
             Assert.True(s.Indicators.Get<GameObject>("puzzleUI").activeSelf);
             Assert.Equal(Enumerable.Range(0, 6), s.IndicatorButtons.Select(i => int.Parse(i.IndicatorName.Split(' ')[2])).OrderBy(i => i));

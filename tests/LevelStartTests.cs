@@ -23,6 +23,7 @@ namespace EbpGame.Tests
             Assert.Equal("Talk to Nora", m.Phone.Get<TextMeshProUGUI>("currentQuestDisplay").text);
             Assert.Equal("She waits at the desk.", m.Phone.Get<TextMeshProUGUI>("hintText").text);
             Assert.Equal("59:59", m.Phone.Get<TextMeshProUGUI>("timerDisplay").text);
+            Assert.Equal(new[] { true, false }, m.Player.Get<List<GameObject>>("playerMeshes").Select(g => g.activeSelf));
 
             EngineHost.Run(2f);
             Assert.Equal("59:57", m.Phone.Get<TextMeshProUGUI>("timerDisplay").text);

@@ -28,6 +28,34 @@ namespace EbpGame.Tests
         protected string Dialog => s.M.Dialog.Get<TextMeshProUGUI>("dialogTextSmallView").text;
     }
 
+    /// <summary>The security puzzles as a player solves them, each with its wrap-up and the next dialog.</summary>
+    internal static class SecurityPlay
+    {
+        /// <summary>Camera 1's puzzle: the measures at the gate and the cafe.</summary>
+        public static void SolveSecurity1(this Level4Scene s)
+        {
+            s.Aim(0);
+            Level4Scene.Click(s.Measures[0]);
+            Level4Scene.Click(s.Measures[1]);
+            s.Aim(30);
+            Level4Scene.Click(s.Measures[2]);
+            EngineHost.Run(1.6f);
+            s.M.Dialog.ContinueDialog();
+        }
+
+        /// <summary>Camera 1's second puzzle: the guard sent to the isolation zone.</summary>
+        public static void SolveSecurity2(this Level4Scene s)
+        {
+            Level4Scene.Click(s.Puzzle2Button);
+            s.Aim(-30);
+            Level4Scene.Click(s.Move);
+            s.Aim(-60);
+            Level4Scene.Click(s.Move);
+            EngineHost.Run(3f);
+            s.M.Dialog.ContinueDialog();
+        }
+    }
+
     /// <summary>J26: the security cameras (SecurityCameraManager, SecurityCamera, CameraDetectionTarget).</summary>
     public class SecurityCameraTests : ControlPanelTest
     {
