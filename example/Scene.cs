@@ -210,6 +210,9 @@ namespace EbpGame.Example
                 .Set("outOfTimeDialog", Dialog("Boss", "You ran out of time."));
             Fill(m.Phone);
 
+            BoxCollider floor = Add<BoxCollider>("Floor"); // the level's ground, its top at y = 0
+            floor.transform.position = new Vector3(0, -0.5f, 0);
+            floor.size = new Vector3(1000, 1, 1000);
             m.Player = Add<PlayerData>("Player");
             m.Controller = Add<PlayerController>("PlayerController", m.Player);
             m.Detector = Add<PlayerInteractionDetector>("InteractionDetector", m.Controller);

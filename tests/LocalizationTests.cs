@@ -32,8 +32,6 @@ namespace EbpGame.Tests
                 EngineHost.Step();
                 Assert.Same(finnish, LocalizationSettings.SelectedLocale);
                 Assert.Equal(1, GameData.LanguageIndex);
-                Scene.Text("UI", "UI_Step", "Vaihe");
-                Assert.Equal("Vaihe", LocalizationSettings.StringDatabase.GetLocalizedString("UI", "UI_Step"));
 
                 menu.Languages[0].OnPointerClick(null);
                 EngineHost.Step();

@@ -70,6 +70,9 @@ namespace EbpGame.Tests
             Assert.Single(animator.Triggers, "Jump");
             EngineHost.Run(1f);
             Assert.Equal(0f, player.position.y);
+            player.position = new Vector3(600, 0, 0); // past the floor's edge
+            EngineHost.Run(0.5f);
+            Assert.True(player.position.y < -0.5f);
         }
 
         [Fact]

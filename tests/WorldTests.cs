@@ -193,11 +193,12 @@ namespace EbpGame.Tests
             EngineHost.Step();
             Debug.Log("first");
             Debug.LogError("second");
-            console.enabled = false;
+            console.gameObject.SetActive(false);
             Debug.Log("third");
-            console.enabled = true;
+            console.gameObject.SetActive(true);
+            Debug.Log("fourth");
             EngineHost.Step();
-            Assert.StartsWith("second first ", GUI.LastTextArea);
+            Assert.StartsWith("fourth second first ", GUI.LastTextArea);
 
             counter.OnCountUp();
             counter.OnCountUp();

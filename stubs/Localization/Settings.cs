@@ -1,9 +1,11 @@
 // Stand-in for UnityEngine.Localization.Settings (LocalizationSettings, the string database, the locales
-// and the initialization operation): only what the game calls. The English tables come from the shipped
-// Localization/StringTables.tsv (Table<TAB>Key<TAB>Text), read once on first use.
+// and the initialization operation): only what the game calls. The locales and their tables come from the
+// shipped Localization/StringTables.tsv (Table<TAB>Key, then one text column per locale headed by its code),
+// read once on first use.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.Localization.Tables;
 
 namespace UnityEngine.Localization.Settings
@@ -26,7 +28,7 @@ namespace UnityEngine.Localization.Settings
 
         public static LocalesProvider AvailableLocales { get; } = new LocalesProvider();
 
-        /// <summary>The locale texts come from; the first available one (English) until one is chosen.</summary>
+        /// <summary>The locale texts come from; the first available one until one is chosen.</summary>
         public static Locale SelectedLocale
         {
             get { return selectedLocale ?? (AvailableLocales.Locales.Count > 0 ? AvailableLocales.Locales[0] : null); }
@@ -50,10 +52,10 @@ namespace UnityEngine.Localization.Settings
         public override bool keepWaiting { get { return !IsDone; } }
     }
 
-    /// <summary>The locales the game can switch to.</summary>
+    /// <summary>The locales the game can switch to: the data's text columns, in order.</summary>
     public class LocalesProvider
     {
-        public List<Locale> Locales { get; } = new List<Locale> { Locale.CreateLocale("en") };
+        public List<Locale> Locales { get { return LocalizationSettings.StringDatabase.Locales; } }
     }
 
     /// <summary>Every string table, by locale code and table name.</summary>
@@ -61,7 +63,17 @@ namespace UnityEngine.Localization.Settings
     {
         private const string DataFile = "Localization/StringTables.tsv";
         private readonly Dictionary<(string, string), StringTable> tables = new Dictionary<(string, string), StringTable>();
+        private readonly List<Locale> locales = new List<Locale>();
         private bool loaded;
+
+        internal List<Locale> Locales
+        {
+            get
+            {
+                Load();
+                return locales;
+            }
+        }
 
         /// <summary>The text of the entry in the selected locale, or a "No translation found" note.</summary>
         public string GetLocalizedString(TableReference tableReference, TableEntryReference tableEntryReference)
@@ -100,18 +112,16 @@ namespace UnityEngine.Localization.Settings
                 Debug.LogError("Localization data not found: " + path);
                 return;
             }
-            var english = Locale.CreateLocale("en");
-            bool header = true;
-            foreach (string line in File.ReadAllLines(path))
+            string[] lines = File.ReadAllLines(path);
+            if (lines.Length == 0) return;
+            locales.AddRange(lines[0].Split('\t').Skip(2).Select(Locale.CreateLocale));
+            foreach (string line in lines.Skip(1))
             {
-                if (header)
+                string[] parts = line.Split('\t');
+                for (int i = 0; i < locales.Count && i + 2 < parts.Length; i++)
                 {
-                    header = false;
-                    continue;
+                    GetTable(parts[0], locales[i]).AddEntry(parts[1], parts[i + 2]);
                 }
-                string[] parts = line.Split('\t', 3);
-                if (parts.Length < 3) continue;
-                GetTable(parts[0], english).AddEntry(parts[1], parts[2]);
             }
         }
     }

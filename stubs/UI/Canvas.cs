@@ -7,11 +7,10 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Fades and gates a UI subtree: alpha, interactable (Selectable.IsInteractable reads it), blocksRaycasts.</summary>
+    /// <summary>Fades a UI subtree: alpha and blocksRaycasts, stored as set.</summary>
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
         public bool blocksRaycasts = true;
     }
 

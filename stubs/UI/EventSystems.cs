@@ -56,14 +56,14 @@ namespace UnityEngine.EventSystems
         void OnDrop(PointerEventData eventData);
     }
 
-    /// <summary>What a pointer event carries: the screen position, the object being dragged and the camera
-    /// of the press. The host fills them in.</summary>
+    /// <summary>What a pointer event carries: the screen position and the object being dragged, filled in by
+    /// the host, and the camera of the press (none: a screen-space canvas).</summary>
     public class PointerEventData
     {
         public Vector2 position { get; set; }
 
         public GameObject pointerDrag { get; set; }
 
-        public Camera pressEventCamera { get; set; }
+        public Camera pressEventCamera { get; }
     }
 }

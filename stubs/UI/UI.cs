@@ -16,21 +16,12 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    /// <summary>A UI control a player can use while it is interactable (and no parent CanvasGroup forbids it).</summary>
+    /// <summary>A UI control a player can use while it is interactable.</summary>
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
 
-        public bool IsInteractable()
-        {
-            if (!interactable) return false;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.interactable) return false;
-            }
-            return true;
-        }
+        public bool IsInteractable() { return interactable; }
     }
 
     public class Button : Selectable, IPointerClickHandler

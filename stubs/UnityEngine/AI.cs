@@ -13,7 +13,7 @@ namespace UnityEngine.AI
             EngineHost.AfterUpdate += WalkAll;
         }
 
-        public float speed { get; set; } = 3.5f;
+        public float speed { get; } = 3.5f;
 
         public bool isStopped { get; set; }
 

@@ -10,18 +10,13 @@ namespace UnityEngine
     {
         LinuxPlayer,
         WindowsPlayer,
-        WebGLPlayer,
-        Android,
-        IPhonePlayer
+        WebGLPlayer
     }
 
     public enum LogType
     {
         Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
+        Log
     }
 
     public static class Application

@@ -22,8 +22,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public SpaceAttribute() { }
-
         public SpaceAttribute(float height) { }
     }
 
@@ -33,20 +31,11 @@ namespace UnityEngine
         public TooltipAttribute(string tooltip) { }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute() { }
-
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string fileName;
         public string menuName;
-        public int order;
     }
 
     /// <summary>AddComponent adds the components named here first, when the object lacks them.</summary>

@@ -132,7 +132,7 @@ namespace UnityEngine
         {
             if (!loading) return;
             loading = false;
-            foreach (GameObject go in objects.Where(o => o.transform.parent == null).ToList())
+            foreach (GameObject go in objects.Where(o => o.transform.parent == null && o.activeSelf).ToList())
             {
                 Activate(go, true);
             }
@@ -173,7 +173,7 @@ namespace UnityEngine
         /// <summary>Sends the enable or disable messages down a hierarchy whose active state changed.</summary>
         private static void Activate(GameObject go, bool active)
         {
-            if (!go.activeSelf || go.destroyed || go.isAsset) return;
+            if (go.destroyed || go.isAsset) return;
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
             {
                 if (active) Wake(b);
@@ -183,7 +183,10 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>()) b.coroutines.Clear();
             }
-            foreach (Transform child in go.transform.children.ToList()) Activate(child.gameObject, active);
+            foreach (Transform child in go.transform.children.ToList())
+            {
+                if (child.gameObject.activeSelf) Activate(child.gameObject, active);
+            }
         }
 
         /// <summary>Calls an engine message by name, found on the class or the nearest base that declares it.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's animation, audio, particles and video (Animator, Animation, Animations.Axis,
 // AudioSource, AudioClip, Audio.AudioMixer, ParticleSystem, Video.VideoPlayer/VideoClip): only what the game
-// calls. Nothing plays; each keeps what it was told so a run can read it.
+// calls. Nothing plays; each but the particle system keeps what it was told so a run can read it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -69,11 +69,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Nothing is drawn, so playing shows nothing.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 }
 
@@ -82,7 +81,6 @@ namespace UnityEngine.Animations
     [System.Flags]
     public enum Axis
     {
-        None = 0,
         X = 1,
         Y = 2,
         Z = 4

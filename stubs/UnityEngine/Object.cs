@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
-
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
         public override int GetHashCode() { return base.GetHashCode(); }
@@ -59,8 +57,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] types)
         {
@@ -107,7 +103,7 @@ namespace UnityEngine
             {
                 foreach (Type needed in new[] { required.m_Type0, required.m_Type1 })
                 {
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+                    if (needed != null && !components.Any(c => needed.IsInstanceOfType(c) && !c.destroyed)) AddComponent(needed);
                 }
             }
             Component component = (Component)Activator.CreateInstance(type, true);
@@ -127,29 +123,23 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => !(c as Object).destroyed); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-
         public bool TryGetComponent<T>(out T component)
         {
             component = GetComponent<T>();
             return component != null;
         }
 
+        /// <summary>The first T on this object or, depth first, on its children (active ones unless told).</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var found = new List<T>();
-            if (!includeInactive && !activeInHierarchy && !isAsset) return found.ToArray();
-            found.AddRange(components.OfType<T>());
+            if (!includeInactive && !activeInHierarchy && !isAsset) return default;
+            T found = components.OfType<T>().FirstOrDefault();
             foreach (Transform child in transform.children.ToList())
             {
-                found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
+                if (found != null) break;
+                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
             }
-            return found.ToArray();
+            return found;
         }
 
         /// <summary>Calls the named message on every MonoBehaviour of this object, as the engine does.</summary>
@@ -190,13 +180,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
         public bool TryGetComponent<T>(out T component) { return owner.TryGetComponent(out component); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }

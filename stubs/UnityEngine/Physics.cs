@@ -24,7 +24,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 center { get; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
 
         /// <summary>The world-space corners of the box: TransformPoint(center), size scaled by lossyScale.</summary>
@@ -67,7 +67,7 @@ namespace UnityEngine
     }
 
     /// <summary>Moves its transform; the ground is the top of the highest enabled non-trigger box beneath it
-    /// (not its own), else y = 0. The transform's position is the controller's feet.</summary>
+    /// (not its own); with none, nothing holds it up. The transform's position is the controller's feet.</summary>
     public class CharacterController : Collider
     {
         private const float Tolerance = 0.01f;
@@ -87,15 +87,13 @@ namespace UnityEngine
 
         private float GroundBelow(float x, float z, float maxTop)
         {
-            float ground = 0f;
-            bool found = false;
+            float ground = float.NegativeInfinity;
             foreach (BoxCollider box in EngineHost.FindAll<BoxCollider>())
             {
                 if (!box.IsLive || box.isTrigger || IsOwnPart(box.transform)) continue;
                 box.WorldBox(out Vector3 min, out Vector3 max);
                 if (x < min.x || x > max.x || z < min.z || z > max.z || max.y > maxTop) continue;
-                if (!found || max.y > ground) ground = max.y;
-                found = true;
+                ground = Math.Max(ground, max.y);
             }
             return ground;
         }
@@ -112,16 +110,14 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        internal RaycastHit(Collider collider, Vector3 point, float distance)
+        internal RaycastHit(Collider collider, float distance)
         {
             this.collider = collider;
-            this.point = point;
             this.distance = distance;
         }
 
         public Collider collider { get; }
         public Transform transform { get { return collider?.transform; } }
-        public Vector3 point { get; }
         public float distance { get; }
     }
 
@@ -149,7 +145,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
                 if (!box.Intersect(origin, unit, out float distance) || distance > maxDistance) continue;
                 if (found && distance >= hitInfo.distance) continue;
-                hitInfo = new RaycastHit(box, origin + unit * distance, distance);
+                hitInfo = new RaycastHit(box, distance);
                 found = true;
             }
             return found;

@@ -1,15 +1,13 @@
 // Stand-in for UnityEngine's rendering side (Renderer, MeshRenderer, Material, Camera, GUI): only what the
-// game calls. Nothing is drawn; renderers and materials keep what they were told so a run can read it.
+// game calls. Nothing is drawn; renderers and materials keep their state (shader keywords aside) so a run can
+// read it.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
     public class Material : Object
     {
-        private readonly HashSet<string> keywords = new HashSet<string>();
-
         /// Host: a blank material (Unity makes them from a shader; here the host makes them plainly).
         public Material()
         {
@@ -18,11 +16,10 @@ namespace UnityEngine
 
         public Color color { get; set; } = Color.white;
 
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+        /// <summary>Shader keywords change only how it is drawn, and nothing is drawn.</summary>
+        public void EnableKeyword(string keyword) { }
 
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+        public void DisableKeyword(string keyword) { }
     }
 
     public class Renderer : Component
@@ -51,13 +48,12 @@ namespace UnityEngine
     /// <summary>A perspective camera looking along its transform's forward.</summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
 
-        /// Host: the screen size in pixels (settable here; Unity's are read-only).
-        public int pixelWidth { get; set; } = 1920;
+        /// <summary>The screen size in pixels.</summary>
+        public int pixelWidth { get; } = 1920;
 
-        /// Host: see pixelWidth.
-        public int pixelHeight { get; set; } = 1080;
+        public int pixelHeight { get; } = 1080;
 
         /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
         public static Camera main
