@@ -180,8 +180,12 @@ public class SearchPuzzle1Tests : Level2Test
         Assert.Equal(1, Progress);
         Drag(terms[1], null);
         Assert.Equal(zones[1].transform, terms[1].transform.parent);
+        Run(1f);
+        var sounds = m.Audio.Get<AudioSource>("uiAudioSource").Played;
+        sounds.Clear();
         Drag(terms[1], start);
         Assert.Equal(0, Progress);
+        Assert.Single(sounds); // one drop, one sound
         for (int i = 0; i < 4; i++)
         {
             Assert.False(Shown(p1, "continueButton"));

@@ -41,7 +41,9 @@ namespace EbpGame.Tests
             {
                 questions.Add(new QuizDataQuestion { Question = Scene.Text("Level5", "Q" + q, "Question " + q), Answers = new List<PcFolderAnswer>() });
                 for (int a = 0; a < 2; a++) questions[q].Answers.Add(new PcFolderAnswer { Answer = Scene.Text("Level5", $"A{q}{a}", $"Answer {q}{a}"), IsCorrect = a == q });
-                answers.Add(Scene.Fill(Scene.Add<ReportQuizAnswer>("Answer " + q, step1.transform)));
+                Button b = Scene.Add<Button>("Answer " + q, step1.transform);
+                answers.Add(Scene.Fill(b.gameObject.AddComponent<ReportQuizAnswer>()));
+                b.onClick.AddListener(answers.Last().OnAnswerSelected);
             }
             var steps = new List<EbpStepData>();
             foreach (string s in new[] { "Ask", "Acquire", "Appraise" })

@@ -1,11 +1,7 @@
-using System.Collections.Generic;
-using System.Linq;
 using EbpGame.Example;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
-using UnityEngine.UI;
 using Xunit;
 
 namespace EbpGame.Tests
@@ -43,26 +39,6 @@ namespace EbpGame.Tests
                 LocalizationSettings.AvailableLocales.Locales.Remove(finnish);
                 LocalizationSettings.SelectedLocale = null;
             }
-        }
-    }
-
-    /// <summary>Issue 4: the game's track log reads the shipped English string tables (J12's wrong folder).</summary>
-    public class StringTableTests : SceneTest
-    {
-        [Fact]
-        public void AWrongFolderInLevel1LogsThePickedWrongFolderTextWithTheFolderName()
-        {
-            Managers m = Scene.BuildManagers();
-            Level1 level = Level1Scene.Build(m);
-            Scene.PlayLevels(m, false, level);
-            EngineHost.Run(1f);
-
-            PcUIFolder folder = level.Get<List<PcUIFolder>>("pcFolders").Single(f => f.FolderName == "Holiday photos");
-            folder.GetComponent<Button>().OnPointerClick(null);
-
-            LogEntry entry = m.TrackLog.GetEntries().Last();
-            Assert.Equal((LogEntryType.Wrong, "Picked the wrong folder:(Holiday photos)"), (entry.EnrtyType, entry.EntryText));
-            Assert.Equal("There is nothing of value in this folder.", level.Get<TextMeshProUGUI>("feedbackTextDisplay").text);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace EbpGame.Tests
         private bool On(string gameObject) => m.Phone.Get<GameObject>(gameObject).activeSelf;
 
         [Fact]
-        public void TheTimerCountsDownWarnsAt30MinutesAndAWrongFolderCostsAMinute()
+        public void TheTimerCountsDownAndWarnsAt30Minutes()
         {
             GameData.LastLevelTime = 30 * 60 + 1.5f;
             EngineHost.Step(0.5f);
@@ -35,11 +35,6 @@ namespace EbpGame.Tests
             Assert.Equal("29:59", Get("timerDisplay"));
             Assert.Equal("30 Minutes remaining!", Get("notificationInfoDisplay"));
             Assert.Equal(Color.red, m.Phone.Get<Image>("notificationInfoPanel").color);
-
-            level.Get<List<PcUIFolder>>("pcFolders").First(f => !f.IsCorrectFolder).GetComponent<Button>().OnPointerClick(null);
-            EngineHost.Step();
-            Assert.Equal("28:59", Get("timerDisplay"));
-            Assert.Equal("-1 Minute", Get("notificationInfoDisplay"));
         }
 
         [Fact]

@@ -40,9 +40,9 @@ public class SearchEnginePuzzle1 : Puzzle
         dropzoneStates.Add(dropZones[2], new Vector2(3, 3));
         dropzoneStates.Add(dropZones[3], new Vector2(4, 12));
 
+        startingZone.OnObjectAddedToDropZoneEvent.AddListener(OnObjectAddedToDropZone);
         foreach (var dropZone in dropZones)
         {
-            startingZone.OnObjectAddedToDropZoneEvent.AddListener(OnObjectAddedToDropZone);
             dropZone.OnObjectAddedToDropZoneEvent.AddListener(OnObjectAddedToDropZone);
         }
 

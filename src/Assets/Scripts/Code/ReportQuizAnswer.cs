@@ -1,8 +1,6 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
-[RequireComponent(typeof(Button))]
 public class ReportQuizAnswer : MonoBehaviour
 {
     [SerializeField] private GameObject checkMark;
@@ -15,11 +13,6 @@ public class ReportQuizAnswer : MonoBehaviour
 
     public string AnswerText => answerText;
     public bool IsCorrect => isCorrect;
-
-    private void Awake()
-    {
-        GetComponent<Button>().onClick.AddListener(OnAnswerSelected);
-    }
 
     public void SetUp(BuildReportPuzzle puzzle, string text, bool correct)
     {
