@@ -38,7 +38,7 @@ public class PlayerInteractionDetector : MonoBehaviour
     originalScale = interactionUiPanel.transform.localScale;
     animateButton = false;
     InputManager.Instance.OnPrimaryInteractionEvent.AddListener(DoPrimaryInteraction);
-    InputManager.Instance.OnPrimaryInteractionEvent.AddListener(DoSecondaryInteraction);
+    InputManager.Instance.OnSecondaryInteractionEvent.AddListener(DoSecondaryInteraction);
   }
   #endregion
 
@@ -127,6 +127,7 @@ public class PlayerInteractionDetector : MonoBehaviour
     interactionUiPanel.SetActive(true);
 
     interactionUiPanel.transform.DOKill();
+    interactionUiPanel.transform.localScale = originalScale;
 
     if (animateButton)
     {

@@ -52,6 +52,7 @@ namespace EbpGame.Tests
             var wrong = Made("Bin", true, false, true);
             var free = Made("Sink", true, true, false);
             var right = Made("Chart", false, false, false);
+            var tray = Made("Tray", false, false, true);
             EngineHost.Step(0.5f);
 
             foreach (var (receiver, lost) in new[] { (wrong, 60f), (free, 0f), (right, 0f) })
@@ -66,6 +67,9 @@ namespace EbpGame.Tests
                 m.TrackLog.GetEntries().ConvertAll(e => e.EntryText + "/" + e.EnrtyType));
 
             Assert.False(wrong.GetComponent<Collider>().enabled);
+            Enter(tray);
+            m.Input.DoSecondaryInteraction(); // the secondary input uses the focused receiver too
+            Assert.False(tray.GetComponent<Collider>().enabled);
         }
 
         [Fact]

@@ -65,7 +65,7 @@ namespace EbpGame.Tests
             Action("Jump").Perform();
             EngineHost.Step();
             Action("Jump").Perform();
-            Assert.True(player.position.y > 0f);
+            Assert.InRange(player.position.y, 0.005f, 0.007f); // walking speed leaves the jump alone
             Assert.False(animator.Bools["IsMoving"]);
             Assert.Single(animator.Triggers, "Jump");
             EngineHost.Run(1f);
@@ -87,6 +87,9 @@ namespace EbpGame.Tests
             EngineHost.Run(1f);
             Assert.True(stick.gameObject.activeSelf);
             Assert.InRange(player.position.x, 3.9f, 4.1f);
+            stick.SetDirection(Vector2.zero);
+            EngineHost.Run(0.5f);
+            Assert.InRange(player.eulerAngles.y, 89f, 91f); // a released stick keeps the facing
 
             m.Player.ToggleJoyStickMovement();
             Move(0, -1);
@@ -166,6 +169,9 @@ namespace EbpGame.Tests
             EngineHost.Step(0.25f);
             Assert.InRange(keys.position.x, 0.9f, 1.1f);
             Assert.InRange(mouse.eulerAngles.y, 1.9f, 2.1f);
+            Action("Jump").Perform();
+            EngineHost.Step();
+            foreach (Transform t in new[] { keys, mouse }) Assert.InRange(t.position.y, 0.005f, 0.007f); // as the player's jump
         }
     }
 }

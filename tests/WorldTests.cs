@@ -49,6 +49,7 @@ namespace EbpGame.Tests
             lift.OnTriggerEvent.AddListener(() => fired += 10);
             EngineHost.Step(0.5f);
 
+            Touch("OnTriggerEnter", lift, Scene.Add<BoxCollider>("Cart")); // untagged: no trigger
             foreach (TriggerZone zone in new[] { hall, hall, lift, lift }) Touch("OnTriggerEnter", zone, m.Controller);
             Assert.Equal(21, fired);
             Assert.Equal(2, m.Quests.Get<List<Quest>>("activeQuests")[0].Get<int>("currentQuestValue"));
@@ -178,11 +179,14 @@ namespace EbpGame.Tests
             var slider = Scene.Fill(Scene.Add<SettingsManager>("Settings").Set("mixer", mixer)).Get<Slider>("mainSlider");
             EngineHost.Step();
             mixer.GetFloat("MainVolume", out float start);
-            Assert.InRange(start, -17.36f, -17.34f);
+            Assert.InRange(start, -7.54f, -7.53f);
             Assert.Equal(0.42f, slider.value);
             slider.value = 1f;
             mixer.GetFloat("MainVolume", out float full);
             Assert.Equal((0f, 1f), (full, GameData.LoggedMainVolume));
+            slider.value = 0.1f;
+            mixer.GetFloat("MainVolume", out float low);
+            Assert.InRange(low, -20.01f, -19.99f);
         }
 
         [Fact]

@@ -93,7 +93,7 @@ namespace UnityEngine
                 foreach (PendingInvoke due in b.invokes.Where(i => i.DueTime <= Time.time).ToList())
                 {
                     if (b.destroyed) break;
-                    b.invokes.Remove(due);
+                    if (!b.invokes.Remove(due)) continue;
                     CallMessage(b, due.MethodName, null);
                 }
                 if (!b.isActiveAndEnabled) continue;

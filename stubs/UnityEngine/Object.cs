@@ -217,6 +217,11 @@ namespace UnityEngine
             invokes.Add(new EngineHost.PendingInvoke { MethodName = methodName, DueTime = Time.time + time });
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            invokes.RemoveAll(i => i.MethodName == methodName);
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var coroutine = new Coroutine(routine);

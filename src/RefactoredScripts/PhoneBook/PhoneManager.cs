@@ -273,6 +273,7 @@ public class PhoneManager : MonoBehaviour
         timeNotificationPanel.DOAnchorPos(new Vector2(0, timeNotificationPanel.anchoredPosition.y), 1);
         notificationInfoCanvasGroup.DOFade(1, 1);
 
+        CancelInvoke(nameof(HideInfoNotidication));
         Invoke(nameof(HideInfoNotidication), 4f);
     }
 
@@ -290,6 +291,7 @@ public class PhoneManager : MonoBehaviour
         questNotificationInfoCanvasGroup.DOFade(1, 1);
         audioSource.PlayOneShot(questCompletedAudio);
 
+        CancelInvoke(nameof(HideQuestNotidication));
         Invoke(nameof(HideQuestNotidication), 4f);
     }
 

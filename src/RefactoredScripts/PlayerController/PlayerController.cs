@@ -116,6 +116,7 @@ public class PlayerController : MonoBehaviour
         //joystick logic to rotate direction
         if(playerData.UseJoyStick)
         {
+            if (playerData.JoyStickValue.sqrMagnitude == 0) return;
             targetAngle = Mathf.Atan2(playerData.JoyStickValue.x, playerData.JoyStickValue.y) * Mathf.Rad2Deg;
         }
         else
@@ -132,7 +133,7 @@ public class PlayerController : MonoBehaviour
 
     private void ApplyMovement()
     {
-        characterController.Move(direction * playerData.MoveSpeed * Time.deltaTime);
+        characterController.Move(new Vector3(direction.x * playerData.MoveSpeed, direction.y, direction.z * playerData.MoveSpeed) * Time.deltaTime);
     }
 
     private void DoJump()

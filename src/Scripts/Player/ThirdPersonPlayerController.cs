@@ -65,11 +65,11 @@ public class ThirdPersonPlayerController : MonoBehaviour
 
         if(useMouseRotation)
         {
-            Vector3 movement = transform.TransformDirection(direction);
+            Vector3 movement = transform.TransformDirection(direction) * moveSpeed;
             movement.y = velocity;
 
             // Move the player
-            characterController.Move(movement * moveSpeed * Time.deltaTime);
+            characterController.Move(movement * Time.deltaTime);
 
             // Rotate the player using the mouse (Horizontal axis)
             transform.Rotate(0f, inputManager.MouseValue.x * rotationMouseSpeed, 0f);
@@ -77,11 +77,11 @@ public class ThirdPersonPlayerController : MonoBehaviour
         else
         {
             // Move the player in the direction they are facing
-            Vector3 moveDirection = transform.forward * direction.z;
+            Vector3 moveDirection = transform.forward * direction.z * moveSpeed;
             moveDirection.y = direction.y;
 
             // Move the player
-            characterController.Move(moveDirection * moveSpeed * Time.deltaTime);
+            characterController.Move(moveDirection * Time.deltaTime);
 
             // Rotate the player using A/D (Horizontal axis)
             transform.Rotate(0f, direction.x * rotationSpeed * Time.deltaTime, 0f);

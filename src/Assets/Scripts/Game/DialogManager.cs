@@ -99,6 +99,7 @@ public class DialogManager : MonoBehaviour
         }
 
         dialogCanvas.SetActive(true);
+        CancelInvoke(nameof(HideDialog));
         
         //Turn off the player control when the player is in dialog
         PlayerData.Instance.TogglePlayerController(false);

@@ -22,7 +22,7 @@ public class SettingsManager : MonoBehaviour
     private void Start()
     {
         //Transform the volume to the MixerVolume
-        float mixerVolume = Mathf.Log(GameData.LoggedMainVolume) * 20;
+        float mixerVolume = Mathf.Log10(GameData.LoggedMainVolume) * 20;
         mixer.SetFloat(MainMixerVolumeName, mixerVolume); //convert the value and save it on the game data
 
         //Update the slider to the main volume value
@@ -47,7 +47,7 @@ public class SettingsManager : MonoBehaviour
 
     private void OnMainVolumeSliderChange(float value)
     {
-        float mixerVolume = Mathf.Log(value) * 20;
+        float mixerVolume = Mathf.Log10(value) * 20;
         mixer.SetFloat(MainMixerVolumeName, mixerVolume);
         GameData.LoggedMainVolume = value;
     }

@@ -68,7 +68,7 @@ public class TriggerZone : MonoBehaviour
         if (!string.IsNullOrEmpty(tagToCheck))
         {
             //No object to check for, so check for the tag. Player Tag is the only stable tag at the moment
-            DoTrigger();
+            if (other.CompareTag(tagToCheck)) DoTrigger();
             return;
         }
         

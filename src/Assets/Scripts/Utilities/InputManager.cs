@@ -79,6 +79,7 @@ public class InputManager : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
+        if (action == null) return;
         EnableInputs();
     }
 
@@ -87,6 +88,7 @@ public class InputManager : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
+        if (action == null) return;
         DisableInputs();
     }
 

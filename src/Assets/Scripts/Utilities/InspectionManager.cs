@@ -110,6 +110,7 @@ public class InspectionManager : MonoBehaviour
             return;
         }
         isInspecting = false;
+        InputManager.Instance.OnPrimaryInteractionEvent.RemoveListener(ExitInspectionPlayerAction);
 
         // will only be shown if canExit is true, so there is no need for additional checking
         inspectionUi.SetActive(false);

@@ -47,6 +47,7 @@ public class SelectIndicatorsPuzzle : Puzzle
     private void ExitInspection()
     {
         puzzleUI.SetActive(false);
+        CancelInvoke(nameof(NewRandomMessage));
         InspectionManager.Instance.ExitInspectInteraction(true);
         ((Level4)levelRef).StartEndDialog();
     }
