@@ -65,6 +65,7 @@ public class SecurityCameraManager : MonoBehaviour
     public float pitchLimit = 45f;
     [Tooltip("Maximum angle for horizontal rotation (looking left/right). Set to 360 for full rotation.")]
     public float yawLimit = 90f;
+    private float baseYawLimit;
 
     private CinemachineCamera currentCam;
     private float currentZoomValue = 60;
@@ -108,6 +109,7 @@ public class SecurityCameraManager : MonoBehaviour
         }
 
         instance = this;
+        baseYawLimit = yawLimit;
     }
 
     #endregion
@@ -147,7 +149,7 @@ public class SecurityCameraManager : MonoBehaviour
         cameraMount = activeCamera.CameraTransform;
         currentCam = activeCamera.Cam;
 
-        yawLimit = cameraPivot.localRotation.y + yawLimit;
+        yawLimit = cameraPivot.localRotation.y + baseYawLimit;
 
         camName.text = LocalizationSettings.StringDatabase.GetLocalizedString("UI", "UI_Camera") + (currentCameraIndex + 1).ToString();
         currentTarget = null;
