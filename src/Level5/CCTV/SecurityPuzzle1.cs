@@ -24,7 +24,7 @@ public class SecurityPuzzle1 : Puzzle
     {
         SecurityCameraManager.Instance.Deactivate();
         InspectionManager.Instance.ExitInspectInteraction(true);
-        ((Level4)(object)levelRef).StartSecurityRoom2Dialog();
+        ((Level4)levelRef).StartSecurityRoom2Dialog();
     }
 
     public override void OnStartPuzzle()

@@ -30,7 +30,7 @@ public class SecurityPuzzle2 : Puzzle
     {
         SecurityCameraManager.Instance.Deactivate();
         InspectionManager.Instance.ExitInspectInteraction(true);
-        ((Level4)(object)levelRef).StartSecurityRoom3Dialog();
+        ((Level4)levelRef).StartSecurityRoom3Dialog();
     }
 
     public override void OnStartPuzzle()
