@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J05: dialogs, through DialogManager.StartNewDialog, its continue button and ShowDialog.</summary>
+    /// <summary>Dialogs, through DialogManager.StartNewDialog, its continue button and ShowDialog.</summary>
     public class DialogTests : SceneTest
     {
         private readonly Managers m;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J33: the grid blocks puzzle: shapes dragged over the cells, placed or sent back, the full grid completes.</summary>
+    /// <summary>The grid blocks puzzle: shapes dragged over the cells, placed or sent back, the full grid completes.</summary>
     public class GridBlocksTests : SceneTest
     {
         private readonly Managers m;

@@ -8,7 +8,7 @@ using static EbpGame.Tests.Play;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J10: interactions, focused by the engine's trigger messages to the player's detector and used by the interact input.</summary>
+    /// <summary>Interactions, focused by the engine's trigger messages to the player's detector and used by the interact input.</summary>
     public class InteractionTests : SceneTest
     {
         private readonly Managers m;

@@ -57,7 +57,7 @@ public abstract class Level1Test : LevelTest
     protected void OpenPc() => Use(Part<InspectInteraction>("pcInspectionTrigger"));
 }
 
-/// <summary>J12: the PC folders of Level 1, from the intro to the code panel and elevator.</summary>
+/// <summary>The PC folders of Level 1, from the intro to the code panel and elevator.</summary>
 public class PcFolderTests : Level1Test
 {
     [Fact]
@@ -116,7 +116,7 @@ public class PcFolderTests : Level1Test
     }
 }
 
-/// <summary>J13: the keypad by the steel door, used once the PC has given the code.</summary>
+/// <summary>The keypad by the steel door, used once the PC has given the code.</summary>
 public class KeyPadTests : Level1Test
 {
     private KeyPad Pad => level.GetComponentInChildren<KeyPad>();

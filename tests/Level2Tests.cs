@@ -155,7 +155,7 @@ public abstract class Level2Test : LevelTest
     }
 }
 
-/// <summary>J14: search puzzle 1, terms dragged into their zones.</summary>
+/// <summary>Search puzzle 1, terms dragged into their zones.</summary>
 public class SearchPuzzle1Tests : Level2Test
 {
     private float Progress => p1.Get<Slider>("progressSlider").value;
@@ -198,7 +198,7 @@ public class SearchPuzzle1Tests : Level2Test
     }
 }
 
-/// <summary>J15: search puzzle 2, the search string built from words.</summary>
+/// <summary>Search puzzle 2, the search string built from words.</summary>
 public class SearchPuzzle2Tests : Level2Test
 {
     private AttemptContainer Attempt => p2.Get<AttemptContainer>("container");
@@ -240,7 +240,7 @@ public class SearchPuzzle2Tests : Level2Test
     }
 }
 
-/// <summary>J16: search puzzle 3 (limiters, results) and the Level 2 flow.</summary>
+/// <summary>Search puzzle 3 (limiters, results) and the Level 2 flow.</summary>
 public class SearchPuzzle3AndLevel2Tests : Level2Test
 {
     [Fact]
@@ -296,7 +296,7 @@ public class SearchPuzzle3AndLevel2Tests : Level2Test
     }
 }
 
-/// <summary>J17: the articles taken from the shelf and handed to Maija.</summary>
+/// <summary>The articles taken from the shelf and handed to Maija.</summary>
 public class FindArticlesTests : Level2Test
 {
     public FindArticlesTests()
@@ -348,7 +348,7 @@ public class FindArticlesTests : Level2Test
     }
 }
 
-/// <summary>J18: the pyramid's pieces turned to 0 open the secret door.</summary>
+/// <summary>The pyramid's pieces turned to 0 open the secret door.</summary>
 public class PyramidTests : Level2Test
 {
     private List<string> Door => pyramid.Get<Animator>("secretDoor").Triggers;

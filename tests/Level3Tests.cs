@@ -173,7 +173,7 @@ namespace EbpGame.Tests
         protected void SolveFuses() { SolveQuiz(); Loose.Concat(Spots).ToList().ForEach(Click); Wait(2.3f); }
     }
 
-    /// <summary>J19: Level 3 flow (Nora, guideline, quests 302/303, table quiz, fuse puzzle) and the guideline viewer.</summary>
+    /// <summary>Level 3 flow (Nora, guideline, quests 302/303, table quiz, fuse puzzle) and the guideline viewer.</summary>
     public class Level3FlowTests : Level3Test
     {
         [Fact]
@@ -226,7 +226,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J20: the folder quiz: yes/no answers, a wrong one costs 60 s, all right completes it.</summary>
+    /// <summary>The folder quiz: yes/no answers, a wrong one costs 60 s, all right completes it.</summary>
     public class FolderQuizTests : Level3Test
     {
         [Fact]
@@ -265,7 +265,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J21: the circuit breaker: switches move the dial; all in the right position completes it.</summary>
+    /// <summary>The circuit breaker: switches move the dial; all in the right position completes it.</summary>
     public class CircuitBreakerTests : Level3Test
     {
         private float Dial => System.MathF.Round(Circuit.Get<Transform>("dial").localEulerAngles.y);
@@ -310,7 +310,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J22: finding fuses: collect them, place them; four placed completes it.</summary>
+    /// <summary>Finding fuses: collect them, place them; four placed completes it.</summary>
     public class FindFuseTests : Level3Test
     {
         [Fact]
@@ -346,7 +346,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J23: the fusebox: the fuses go in, then buttons off/on/on/on complete it and the elevator opens.</summary>
+    /// <summary>The fusebox: the fuses go in, then buttons off/on/on/on complete it and the elevator opens.</summary>
     public class FuseboxTests : Level3Test
     {
         private void OpenBox() { SolveFuses(); Enter(Box); Interact(); }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J24: building the key (BuildKeyPuzzle, KeyPiece, KeySlotTrigger), started from the key table.</summary>
+    /// <summary>Building the key (BuildKeyPuzzle, KeyPiece, KeySlotTrigger), started from the key table.</summary>
     public class BuildKeyTests : SceneTest
     {
         private readonly Level4Scene s;
@@ -63,7 +63,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J25: picking the workshop folder (SelectFolderPuzzle, ClickableObject, ValueComponent), started from the shelf.</summary>
+    /// <summary>Picking the workshop folder (SelectFolderPuzzle, ClickableObject, ValueComponent), started from the shelf.</summary>
     public class SelectFolderTests : SceneTest
     {
         private readonly Level4Scene s;
@@ -112,7 +112,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J30: the Level 4 flow (Level4) and the indicators (SelectIndicatorsPuzzle, IndicatorButton, LiveReportMessageUI).</summary>
+    /// <summary>The Level 4 flow (Level4) and the indicators (SelectIndicatorsPuzzle, IndicatorButton, LiveReportMessageUI).</summary>
     public class IndicatorsAndLevel4Tests : SceneTest
     {
         private readonly Level4Scene s;

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J31: build the report (quiz, EBP step order, graph scenario); J32: the graph quiz of the meeting.</summary>
+    /// <summary>Build the report (quiz, EBP step order, graph scenario); the graph quiz of the meeting.</summary>
     public class Level5Tests : SceneTest
     {
         private readonly Managers m;

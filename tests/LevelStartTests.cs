@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J04: the level start, through SetUpManager.Start.</summary>
+    /// <summary>The level start, through SetUpManager.Start.</summary>
     public class LevelStartTests : SceneTest
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J02: the language picked in the menu (MainMenuManager.SelectLanguage, LocalizationManager).</summary>
+    /// <summary>The language picked in the menu (MainMenuManager.SelectLanguage, LocalizationManager).</summary>
     public class LanguageTests : SceneTest
     {
         [Fact]

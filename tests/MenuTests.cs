@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J01: the main menu (MainMenuManager), through the menu scene's buttons and name field.</summary>
+    /// <summary>The main menu (MainMenuManager), through the menu scene's buttons and name field.</summary>
     public class MainMenuTests : SceneTest
     {
         private readonly Menu menu;

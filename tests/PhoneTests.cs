@@ -9,7 +9,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J07: the phone and its timer, through the level start, the phone button and PhoneManager's calls.</summary>
+    /// <summary>The phone and its timer, through the level start, the phone button and PhoneManager's calls.</summary>
     public class PhoneAndTimerTests : SceneTest
     {
         private readonly Managers m;

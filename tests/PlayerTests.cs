@@ -7,7 +7,7 @@ using static EbpGame.Tests.Play;
 
 namespace EbpGame.Tests
 {
-    /// <summary>The host's part in the J09-J11 tests: a level scene, trigger messages, input, interactions.</summary>
+    /// <summary>The host's part in the player, interaction and world tests: a level scene, trigger messages, input, interactions.</summary>
     internal static class Play
     {
         public static Managers Scene1(params QuestData[] quests)
@@ -43,7 +43,7 @@ namespace EbpGame.Tests
         public static void Press() => Action("Interact").Perform();
     }
 
-    /// <summary>J09: player control, set up by SetUpManager.Start and driven by the input actions.</summary>
+    /// <summary>Player control, set up by SetUpManager.Start and driven by the input actions.</summary>
     public class PlayerControlTests : SceneTest
     {
         [Fact]

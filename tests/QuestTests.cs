@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J06: quests, through QuestManager.ReadyNewLevel (level start) and UpdateQuest.</summary>
+    /// <summary>Quests, through QuestManager.ReadyNewLevel (level start) and UpdateQuest.</summary>
     public class QuestTests : SceneTest
     {
         // the phone's quest log: a line per active quest, done ones marked "*"

@@ -56,7 +56,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J26: the security cameras (SecurityCameraManager, SecurityCamera, CameraDetectionTarget).</summary>
+    /// <summary>The security cameras (SecurityCameraManager, SecurityCamera, CameraDetectionTarget).</summary>
     public class SecurityCameraTests : ControlPanelTest
     {
         [Fact]
@@ -107,7 +107,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J27: security puzzle 1, health measures on targets (SecurityPuzzle1, HealthMeasureDetectionTarget).</summary>
+    /// <summary>Security puzzle 1, health measures on targets (SecurityPuzzle1, HealthMeasureDetectionTarget).</summary>
     public class SecurityPuzzle1Tests : ControlPanelTest
     {
         [Fact]
@@ -153,7 +153,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J28: security puzzle 2, a stakeholder sent to a location (SecurityPuzzle2, HumanDetectionTarget, LocationDetectionTarget).</summary>
+    /// <summary>Security puzzle 2, a stakeholder sent to a location (SecurityPuzzle2, HumanDetectionTarget, LocationDetectionTarget).</summary>
     public class SecurityPuzzle2Tests : ControlPanelTest
     {
         public SecurityPuzzle2Tests()
@@ -204,7 +204,7 @@ namespace EbpGame.Tests
         }
     }
 
-    /// <summary>J29: security puzzle 3, questions to the stakeholders (SecurityPuzzle3, StackholderQuestion).</summary>
+    /// <summary>Security puzzle 3, questions to the stakeholders (SecurityPuzzle3, StackholderQuestion).</summary>
     public class SecurityPuzzle3Tests : ControlPanelTest
     {
         public SecurityPuzzle3Tests()

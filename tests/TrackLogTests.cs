@@ -11,7 +11,7 @@ using static LogEntryType;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J08: the track log and report, through the level's log entries, CompleteLevel, the log views and SaveFileOnPc.</summary>
+    /// <summary>The track log and report, through the level's log entries, CompleteLevel, the log views and SaveFileOnPc.</summary>
     public class TrackLogTests : SceneTest
     {
         /// <summary>The rows a log view shows: "# header" or "time text", wrong ones marked "!".</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J03: the intro and outro videos (IntroVideo, OutroVideo), started by their scene.</summary>
+    /// <summary>The intro and outro videos (IntroVideo, OutroVideo), started by their scene.</summary>
     public class IntroAndOutroVideoTests : SceneTest, IDisposable
     {
         [Theory]

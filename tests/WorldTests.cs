@@ -10,7 +10,7 @@ using static EbpGame.Tests.Play;
 
 namespace EbpGame.Tests
 {
-    /// <summary>J11: the world's doors, zones, NPCs and small UI helpers, reached by the engine's trigger messages and the scene's events.</summary>
+    /// <summary>The world's doors, zones, NPCs and small UI helpers, reached by the engine's trigger messages and the scene's events.</summary>
     public class WorldTests : SceneTest
     {
         [Fact]
