@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine.Localization.Settings;
-using UnityEngine.Localization.Tables;
 
 public class Quest
 {
@@ -43,8 +42,8 @@ public class Quest
     else
     {
       hintText = LocalizationSettings.StringDatabase.GetLocalizedString(
-                            (TableReference)"UI",
-                            (TableEntryReference)"UI_NoHint");
+                            "UI",
+                            "UI_NoHint");
     }
     
 

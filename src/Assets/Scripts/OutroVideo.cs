@@ -28,7 +28,7 @@ public class OutroVideo : MonoBehaviour
             // This is to fix a problem with the WebGl build in Unity6, looks like the player dont manage to load a playlist so we have to write it manually.
             if (Application.platform == RuntimePlatform.WebGLPlayer)
             {
-                player.url = Application.streamingAssetsPath + "" + maleOutroUrl;
+                player.url = Application.streamingAssetsPath + maleOutroUrl;
                 player.Play();
                 float length = (float)maleOutro.length;
                 Invoke(nameof(OnVideoFinish), length + 1f);
@@ -46,7 +46,7 @@ public class OutroVideo : MonoBehaviour
         // For WebGl 
         if (Application.platform == RuntimePlatform.WebGLPlayer)
         {
-            player.url = Application.streamingAssetsPath + "" + femaleOutroUrl;
+            player.url = Application.streamingAssetsPath + femaleOutroUrl;
             player.Play();
             float length = (float)femaleOutro.length;
             Invoke(nameof(OnVideoFinish), length + 1f);

@@ -456,7 +456,7 @@ public class PhoneManager : MonoBehaviour
     public void AddNewQuest(Quest quest)
     {
         // Update the current quest instruction.
-        currentQuestDisplay.text = quest.QuestName.ToString();
+        currentQuestDisplay.text = quest.QuestName;
 
         // Create and instantiate a new entry in the phone quest log.
         TextMeshProUGUI newTextObject = Instantiate(questTextPrefab, questLogParent);

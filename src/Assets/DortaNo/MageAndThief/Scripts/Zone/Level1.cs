@@ -11,14 +11,14 @@ using UnityEngine.UI;
 
 public class Level1 : Level
 {
-    [SpaceAttribute(15)]
+    [Space(15)]
     
     [SerializeField] private List<PcFolderData> folderData;
     [SerializeField] private List<PcUIFolder> pcFolders;
     [SerializeField] private GameObject folderPanel;
     [SerializeField] private TMPro.TextMeshProUGUI codeDisplay;
 
-    [SpaceAttribute(20)]
+    [Space(20)]
     [SerializeField] private DialogContainer pcPuzzleIntroDialog;
     [SerializeField] private InspectInteraction pcInspectionTrigger;
 
