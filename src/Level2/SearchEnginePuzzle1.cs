@@ -67,14 +67,14 @@ public class SearchEnginePuzzle1 : Puzzle
             return;
         }
 
-        int index = 0;
+        int correctlyPlacedCount = 0;
         foreach (var item in dropZones)
         {
             foreach (var dragable in item.ObjectsInZone)
             {
                 if (dragable.CustomValue == dropzoneStates[item].x)
                 {
-                    index++;
+                    correctlyPlacedCount++;
                 }
             }
         }
@@ -84,13 +84,13 @@ public class SearchEnginePuzzle1 : Puzzle
             AudioManager.Instance.PlayClip(itemMovedSound);
         }
 
-        if (index > dragables.Count)
+        if (correctlyPlacedCount > dragables.Count)
         {
             Debug.Log("This should not happen");
             return;
         }
         
-        progress = index;
+        progress = correctlyPlacedCount;
         UpdateProgress();
 
         if (progress == dragables.Count)

@@ -38,8 +38,8 @@ public class OutroVideo : MonoBehaviour
             
             player.clip = maleOutro;
             player.Play();
-            float webglLength = (float)maleOutro.length;
-            Invoke(nameof(OnVideoFinish), webglLength + 1f);
+            float clipLength = (float)maleOutro.length;
+            Invoke(nameof(OnVideoFinish), clipLength + 1f);
             return;   
         }
 

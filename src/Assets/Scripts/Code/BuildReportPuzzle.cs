@@ -350,20 +350,20 @@ public class BuildReportPuzzle : Puzzle
     private void FinishStep2()
     {
         step2UI.SetActive(false);
-        int temp = 0;
+        int previousStep = 0;
         bool isCorrect = true;
 
         completedSteps[1] = true;
 
         foreach (var step in selectedStepOrder)
         {
-            if (temp > step)
+            if (previousStep > step)
             {
                 isCorrect = false;
                 break;
             }
             
-            temp = step;
+            previousStep = step;
         }
 
         if (isCorrect)

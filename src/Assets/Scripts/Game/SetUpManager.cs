@@ -65,18 +65,18 @@ public class SetUpManager : MonoBehaviour
 
         //Get the current level and setup the level
         Level currentLevel = levelsToPlay[0];
-        bool triggerDisplay = false;
+        bool doTeleport = false;
 
         //Cache value to determine the right level to get in we have multiple level
         if (multiLevelScene == true)
         {
-            triggerDisplay = true;
+            doTeleport = true;
             currentLevel = levelsToPlay[GameData.LevelIndex];
         }
         
         //Set up the level and its subscribers 
         currentLevel.SetUp();
-        currentLevel.StartLevel(triggerDisplay);
+        currentLevel.StartLevel(doTeleport);
         
     }
 

@@ -50,7 +50,7 @@ public class Level1 : Level
     private int penaltyScore;
     private int correctAnswerIndex = -1;
 
-    private bool firstTimeInspecting;
+    private bool hasInspectedPc;
     private float feedbackTimer;
 
     public UnityEvent OnPuzzleCompleted;
@@ -94,9 +94,9 @@ public class Level1 : Level
 
     public void InspectPc()
     {
-        if (!firstTimeInspecting)
+        if (!hasInspectedPc)
         {
-            firstTimeInspecting = true;
+            hasInspectedPc = true;
             QuestManager.Instance.UpdateQuest(101);
             pcPuzzlePanel.gameObject.SetActive(true);
         }
