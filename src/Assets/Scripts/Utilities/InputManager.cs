@@ -121,10 +121,10 @@ public class InputManager : MonoBehaviour
 
         switch (mapIndex)
         {
-            case 0:
+            case (int)InputMapType.Gameplay:
                 action.Player.Enable();
                 break;
-            case 1:
+            case (int)InputMapType.UI:
                 action.UI.Enable();
                 break;
         }
