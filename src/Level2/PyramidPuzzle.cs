@@ -77,7 +77,6 @@ public class PyramidPuzzle : Puzzle
         AudioManager.Instance.PlayClip(spinAudioClips[Random.Range(0, spinAudioClips.Count)]);
 
         bool completeSolve = true;
-        int index = 0;
         foreach (var piece in rotationPieces)
         {
             if (piece.CurrentRotationValue != 0)
@@ -85,7 +84,6 @@ public class PyramidPuzzle : Puzzle
                 completeSolve = false;
                 break;
             }
-            index++;
         }
 
         if (completeSolve)
