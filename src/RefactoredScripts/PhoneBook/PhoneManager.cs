@@ -313,7 +313,7 @@ public class PhoneManager : MonoBehaviour
 
         if (isPhoneUiActive)
         {
-            InputManager.Instance.ToggleInputMap((int)InputMapType.UI);
+            InputManager.Instance.ToggleInputMap(InputMapType.UI);
             closePhoneTip.SetActive(true);
             OnPhoneOpenEvent?.Invoke();
             phoneAlertNotificationPanel.gameObject.SetActive(false);
@@ -339,7 +339,7 @@ public class PhoneManager : MonoBehaviour
             HideHint();
 
             closePhoneTip.SetActive(false);
-            InputManager.Instance.ToggleInputMap((int)InputMapType.Gameplay);
+            InputManager.Instance.ToggleInputMap(InputMapType.Gameplay);
             OnPhoneCloseEvent?.Invoke();
             //animation
             phoneUICanvasGroup.alpha = 1;

@@ -114,17 +114,17 @@ public class InputManager : MonoBehaviour
     /// Toggles input type to active, to enable player of UI inputs and disables the others.
     /// </summary>
     /// <param name="mapIndex">0 for Player mode and 1 for UI mode.</param>
-    public void ToggleInputMap(int mapIndex)
+    public void ToggleInputMap(InputMapType mapIndex)
     {
         action.Player.Disable();
         action.UI.Disable();
 
         switch (mapIndex)
         {
-            case (int)InputMapType.Gameplay:
+            case InputMapType.Gameplay:
                 action.Player.Enable();
                 break;
-            case (int)InputMapType.UI:
+            case InputMapType.UI:
                 action.UI.Enable();
                 break;
         }

@@ -106,7 +106,7 @@ public class PlayerData : MonoBehaviour
         if (value)
         {
             Invoke(nameof(ShowPlayer), 0.5f);
-            InputManager.Instance.ToggleInputMap((int)InputMapType.Gameplay);
+            InputManager.Instance.ToggleInputMap(InputMapType.Gameplay);
             playerController.enabled = true;
         }
         else if ((!value) && turnOfMovement)
@@ -115,7 +115,7 @@ public class PlayerData : MonoBehaviour
             {
                 Invoke(nameof(HidePlayer), 0.5f);
             }
-            InputManager.Instance.ToggleInputMap((int)InputMapType.UI);
+            InputManager.Instance.ToggleInputMap(InputMapType.UI);
             playerController.enabled = false;
         }
     }
@@ -134,12 +134,12 @@ public class PlayerData : MonoBehaviour
     {
         if (value)
         {
-            InputManager.Instance.ToggleInputMap((int)InputMapType.Gameplay);
+            InputManager.Instance.ToggleInputMap(InputMapType.Gameplay);
             playerController.enabled = true;
         }
         else
         {
-            InputManager.Instance.ToggleInputMap((int)InputMapType.UI);
+            InputManager.Instance.ToggleInputMap(InputMapType.UI);
             playerController.enabled = false;
         }
     }

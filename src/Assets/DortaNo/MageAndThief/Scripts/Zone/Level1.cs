@@ -259,7 +259,7 @@ public class Level1 : Level
 
     public void SendIntroMessage()
     {
-        InputManager.Instance.ToggleInputMap((int)InputMapType.UI);
+        InputManager.Instance.ToggleInputMap(InputMapType.UI);
         DialogManager.Instance.OnDialogDoneEvent.AddListener(ActivateMovement);
         DialogManager.Instance.StartNewDialog(levelIntro, true);
     }
@@ -267,6 +267,6 @@ public class Level1 : Level
     public void ActivateMovement()
     {
         DialogManager.Instance.OnDialogDoneEvent.RemoveListener(ActivateMovement);
-        InputManager.Instance.ToggleInputMap((int)InputMapType.Gameplay);
+        InputManager.Instance.ToggleInputMap(InputMapType.Gameplay);
     }
 }
